@@ -9,13 +9,11 @@ using iText.Layout.Element;
 using iText.Kernel.Font;
 using iText.Kernel.Geom;
 using iText.Kernel.Pdf.Canvas;
-using iText.Layout.Borders;
 using iText.Layout.Properties;
 using iText.IO.Font;
 
 using GuiDB;
 using EBCore;
-using iText.Layout.Renderer;
 
 namespace EBToPdf
 {
@@ -453,11 +451,15 @@ namespace EBToPdf
                 listy.Add(d.ptEnd.Y);
             }
 
-            // First() throws when the view has no lines at all. Circles and texts are not counted
-            // in the minimum, so a circle or text lying left of or below every line gets a
-            // negative page coordinate.
-            xmin = listx.OrderBy(p => p).First();
-            ymin = listy.OrderBy(p => p).First();
+            // Circles count with their left and bottom edges and texts with their anchors, so
+            // nothing lands left of or below the page origin. A view with nothing to draw keeps 0.
+            listx.AddRange(dbCircles.Select(c => c.CPt.X - c.Dia / 2));
+            listy.AddRange(dbCircles.Select(c => c.CPt.Y - c.Dia / 2));
+            listx.AddRange(dbTexts.Select(t => t.Pt.X));
+            listy.AddRange(dbTexts.Select(t => t.Pt.Y));
+
+            xmin = listx.OrderBy(p => p).FirstOrDefault();
+            ymin = listy.OrderBy(p => p).FirstOrDefault();
         }
 
         #endregion
@@ -950,25 +952,26 @@ namespace EBToPdf
         public System.Drawing.FontStyle FontStyle { get; set; }
 
         /// <summary>
-        /// A new font object is created for every text. Only exact single styles are mapped, so a
-        /// combined value such as Bold|Italic matches no case and draws plain.
+        /// A new font object is created for every text. Each style that FontStyle holds is applied.
         /// </summary>
         public void Draw(Canvas canvas)
         {
             PdfFont font = PdfFontFactory.CreateRegisteredFont(ZiTi, PdfEncodings.IDENTITY_H, true);
             Text text = new Text(Text);
             text.SetFont(font).SetFontSize(Size);
-            switch (FontStyle)
+            if (FontStyle.HasFlag(System.Drawing.FontStyle.Bold))
             {
-                case System.Drawing.FontStyle.Bold:
-                    text.SetBold();
-                    break;
-                case System.Drawing.FontStyle.Italic:
-                    text.SetItalic();
-                    break;
-                case System.Drawing.FontStyle.Underline:
-                    text.SetUnderline();
-                    break;
+                text.SetBold();
+            }
+
+            if (FontStyle.HasFlag(System.Drawing.FontStyle.Italic))
+            {
+                text.SetItalic();
+            }
+
+            if (FontStyle.HasFlag(System.Drawing.FontStyle.Underline))
+            {
+                text.SetUnderline();
             }
 
             Paragraph p = new Paragraph(text);
@@ -1014,8 +1017,7 @@ namespace EBToPdf
 
         /// <summary>
         /// Shifts the anchor perpendicular to the text direction. It moves down by 3/4 of the size
-        /// for top alignment and up by 1/3 of the size for bottom alignment. Here ang is treated as
-        /// degrees.
+        /// for top alignment and up by 1/3 of the size for bottom alignment. ang is in radians.
         /// </summary>
         public void OffsetText()
         {
@@ -1023,7 +1025,7 @@ namespace EBToPdf
             {
                 float wie = size * 3 / 4;
 
-                float ang1 = (float)Math.PI * (this.ang + 90) / 180f;
+                float ang1 = (float)(this.ang + Math.PI / 2);
                 x = (float)(x - Math.Cos(ang1) * wie);
                 y = (float)(y - Math.Sin(ang1) * wie);
 
@@ -1033,7 +1035,7 @@ namespace EBToPdf
             {
                 float wie = size / 3;
 
-                float ang1 = (float)Math.PI * (this.ang + 90) / 180f;
+                float ang1 = (float)(this.ang + Math.PI / 2);
                 x = (float)(x + Math.Cos(ang1) * wie);
                 y = (float)(y + Math.Sin(ang1) * wie);
 
@@ -1092,6 +1094,7 @@ namespace EBToPdf
             // The layout Canvas shares the same PdfCanvas and page bounds, so text and shapes use
             // one coordinate system.
             Canvas canvas = new Canvas(pdfCanvas, page.GetPageSize());
+            PdfFontFactory.RegisterSystemDirectories();
             foreach (var pdfText in gu.pdfTexts)
             {
                 pdfText.Draw(canvas);
