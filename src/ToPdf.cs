@@ -45,8 +45,8 @@ namespace EBToPdf
         private GuiView view = null;
 
         /// <summary>
-        /// These are the smallest X and Y over all line endpoints. They are subtracted from every
-        /// point so the drawing's lower-left corner lands at the page origin.
+        /// These are the smallest X and Y over all lines, arcs, circles and text anchors. They are
+        /// subtracted from every point so the drawing's lower-left corner lands at the page origin.
         /// </summary>
         private double xmin = 0;
         private double ymin = 0;
@@ -449,6 +449,27 @@ namespace EBToPdf
 
                 listx.Add(d.ptEnd.X);
                 listy.Add(d.ptEnd.Y);
+
+                if (d.ifArc == true)
+                {
+                    // An arc can bulge past its end points. The leftmost and lowest points of its
+                    // circle count when they lie on the middle point's side of the chord.
+                    DbPt center = GuiMath.GMath.GetArcCenter(d.ptSt, d.ptEnd, d.ptMid);
+                    double radius = GuiMath.GMath.GetArcRadius(d.ptSt, d.ptEnd, d.ptMid);
+                    double dx = d.ptEnd.X - d.ptSt.X;
+                    double dy = d.ptEnd.Y - d.ptSt.Y;
+                    double side = dx * (d.ptMid.Y - d.ptSt.Y) - dy * (d.ptMid.X - d.ptSt.X);
+
+                    if (side * (dx * (center.Y - d.ptSt.Y) - dy * (center.X - radius - d.ptSt.X)) > 0)
+                    {
+                        listx.Add(center.X - radius);
+                    }
+
+                    if (side * (dx * (center.Y - radius - d.ptSt.Y) - dy * (center.X - d.ptSt.X)) > 0)
+                    {
+                        listy.Add(center.Y - radius);
+                    }
+                }
             }
 
             // Circles count with their left and bottom edges and texts with their anchors, so
@@ -610,8 +631,6 @@ namespace EBToPdf
             // SaveState/RestoreState wrap each shape so its width and dash do not carry over to
             // the next shape drawn on the shared canvas.
             pdfCanvas.SaveState();
-            pdfCanvas.MoveTo(x1, y1);
-            pdfCanvas.LineTo(x2, y2);
             pdfCanvas.SetLineWidth(Width);
 
             if (Dash != null)
@@ -622,6 +641,11 @@ namespace EBToPdf
             }
             // Join style 0 is a miter join.
             pdfCanvas.SetLineJoinStyle(0);
+
+            // The path is begun only after its width, dash and join are set: a PDF allows no
+            // graphics state operator inside a path.
+            pdfCanvas.MoveTo(x1, y1);
+            pdfCanvas.LineTo(x2, y2);
 
             base.Draw(pdfCanvas);
 
@@ -732,9 +756,6 @@ namespace EBToPdf
         {
             pdfCanvas.SaveState();
 
-            // StAng and Extent are in degrees. The four corners are the bounding box of the full
-            // circle, not of the arc.
-            pdfCanvas.Arc(X1, Y1, X2, Y2, StAng, Extent);
             pdfCanvas.SetLineWidth(Width);
             if (Dash != null)
             {
@@ -742,6 +763,10 @@ namespace EBToPdf
 
             }
             pdfCanvas.SetLineJoinStyle(0);
+
+            // StAng and Extent are in degrees. The four corners are the bounding box of the full
+            // circle, not of the arc.
+            pdfCanvas.Arc(X1, Y1, X2, Y2, StAng, Extent);
 
             base.Draw(pdfCanvas);
 
@@ -806,8 +831,6 @@ namespace EBToPdf
         {
             pdfCanvas.SaveState();
 
-            pdfCanvas.Circle(X, Y, R);
-
             pdfCanvas.SetLineWidth(Width);
             if (Dash != null)
             {
@@ -815,6 +838,8 @@ namespace EBToPdf
 
             }
             pdfCanvas.SetLineJoinStyle(0);
+
+            pdfCanvas.Circle(X, Y, R);
 
             base.Draw(pdfCanvas);
 
@@ -1067,41 +1092,45 @@ namespace EBToPdf
 
             string url = @"E:\Test211111112.pdf";
 
-            var pdfWriter = new PdfWriter(new System.IO.FileStream(url, System.IO.FileMode.Create, System.IO.FileAccess.Write));
-            var pdfDocument = new PdfDocument(pdfWriter);
-            //设置纸张大小和方向
-            var document = new Document(pdfDocument, PageSize.A0.Rotate());
-            var page = pdfDocument.AddNewPage();
-
-            var pdfCanvas = new PdfCanvas(page);
-            // Lines, arcs and circles are stroked first, and texts are laid out afterwards, so
-            // text is painted above the geometry.
-            foreach (var pdfLine in gu.pdfLines)
+            // The using block also closes the file when drawing fails, so it is not left locked.
+            using (var fileStream = new System.IO.FileStream(url, System.IO.FileMode.Create, System.IO.FileAccess.Write))
             {
-                pdfLine.Draw(pdfCanvas);
-            }
+                var pdfWriter = new PdfWriter(fileStream);
+                var pdfDocument = new PdfDocument(pdfWriter);
+                //设置纸张大小和方向
+                var document = new Document(pdfDocument, PageSize.A0.Rotate());
+                var page = pdfDocument.AddNewPage();
 
-            foreach (var pdfLine in gu.pdfArcs)
-            {
-                pdfLine.Draw(pdfCanvas);
-            }
+                var pdfCanvas = new PdfCanvas(page);
+                // Lines, arcs and circles are stroked first, and texts are laid out afterwards, so
+                // text is painted above the geometry.
+                foreach (var pdfLine in gu.pdfLines)
+                {
+                    pdfLine.Draw(pdfCanvas);
+                }
 
-            foreach (var pdfcir in gu.pDFCircils)
-            {
-                pdfcir.Draw(pdfCanvas);
-            }
+                foreach (var pdfLine in gu.pdfArcs)
+                {
+                    pdfLine.Draw(pdfCanvas);
+                }
 
-            // The layout Canvas shares the same PdfCanvas and page bounds, so text and shapes use
-            // one coordinate system.
-            Canvas canvas = new Canvas(pdfCanvas, page.GetPageSize());
-            PdfFontFactory.RegisterSystemDirectories();
-            foreach (var pdfText in gu.pdfTexts)
-            {
-                pdfText.Draw(canvas);
+                foreach (var pdfcir in gu.pDFCircils)
+                {
+                    pdfcir.Draw(pdfCanvas);
+                }
+
+                // The layout Canvas shares the same PdfCanvas and page bounds, so text and shapes use
+                // one coordinate system.
+                Canvas canvas = new Canvas(pdfCanvas, page.GetPageSize());
+                PdfFontFactory.RegisterSystemDirectories();
+                foreach (var pdfText in gu.pdfTexts)
+                {
+                    pdfText.Draw(canvas);
+                }
+                // Closing the document flushes and closes the file. It must happen before
+                // Process.Start, or the viewer would get an incomplete or locked file.
+                document.Close();
             }
-            // Closing the document flushes and closes the file. It must happen before
-            // Process.Start, or the viewer would get an incomplete or locked file.
-            document.Close();
 
             // Opens the file with the program associated with .pdf on this machine.
             System.Diagnostics.Process.Start(url);

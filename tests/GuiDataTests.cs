@@ -141,21 +141,25 @@ namespace EBToPdf.Tests
         }
 
         [Fact]
-        public void CircleEdgesAndTextAnchorsCountInTheOrigin()
+        public void CircleEdgesArcBulgesAndTextAnchorsCountInTheOrigin()
         {
             EBDB db = Views.NewDb();
             GuiBeam beam = new GuiBeam();
             beam.Lines.Add(Views.Line(1000, 1000, 2000, 1000));
             beam.Circles.Add(new DbCircle { CPt = new DbPt(500, 2000), Dia = 200 });
             beam.Texts.Add(Views.Text(1500, 300));
+            // The first arc passes the lowest point of its circle, (3000, 0); the second, from 0 to
+            // 90 degrees, never reaches the leftmost point of its circle, (300, 5000).
+            beam.Lines.Add(new DbLine { ifArc = true, ptSt = new DbPt(2000, 1000), ptMid = new DbPt(3600, 200), ptEnd = new DbPt(4000, 1000) });
+            beam.Lines.Add(new DbLine { ifArc = true, ptSt = new DbPt(2300, 5000), ptMid = new DbPt(1900, 5800), ptEnd = new DbPt(1300, 6000) });
             db.ActivView2D.GView.GFloor.GBeams.Add(beam);
 
             GuiData data = Convert(db);
 
             Assert.Equal(600 / Views.A, data.pdfLines[0].X1, 3);
-            Assert.Equal(700 / Views.A, data.pdfLines[0].Y1, 3);
+            Assert.Equal(1000 / Views.A, data.pdfLines[0].Y1, 3);
             Assert.Equal(100 / Views.A, data.pDFCircils[0].X, 3);
-            Assert.Equal(0, data.pdfTexts[0].Y, 3);
+            Assert.Equal(300 / Views.A, data.pdfTexts[0].Y, 3);
         }
 
         [Fact]
