@@ -28,7 +28,7 @@ namespace EBToPdf
         /// Every model coordinate, length, line width and dash length is divided by this value to
         /// get page units. All drawn shapes therefore use one common scale.
         /// </summary>
-        private double a = 35.306;
+        private double scale = 35.306;
 
         private List<DbLine> dbLines = new List<DbLine>();
         private List<DbText> dbTexts = new List<DbText>();
@@ -38,7 +38,7 @@ namespace EBToPdf
         public List<PDFArc> pdfArcs = new List<PDFArc>();
         public List<PDFLine> pdfLines = new List<PDFLine>();
         public List<PDFText> pdfTexts = new List<PDFText>();
-        public List<PDFCircil> pDFCircils = new List<PDFCircil>();
+        public List<PDFCircil> pdfCircils = new List<PDFCircil>();
 
         private GuiTextStyleManage guiTextManage = null;
         private EBDB EbDb = null;
@@ -101,8 +101,8 @@ namespace EBToPdf
 
                 if (dl.ifArc == false)
                 {
-                    DbPt pttempst = new DbPt((dl.ptSt.X - xmin) / a, (dl.ptSt.Y - ymin) / a);
-                    DbPt pttempend = new DbPt((dl.ptEnd.X - xmin) / a, (dl.ptEnd.Y - ymin) / a);
+                    DbPt pttempst = new DbPt((dl.ptSt.X - xmin) / scale, (dl.ptSt.Y - ymin) / scale);
+                    DbPt pttempend = new DbPt((dl.ptEnd.X - xmin) / scale, (dl.ptEnd.Y - ymin) / scale);
 
                     line.X1 = (float)pttempst.X;
                     line.Y1 = (float)pttempst.Y;
@@ -111,7 +111,7 @@ namespace EBToPdf
 
                     // Line width is scaled with the same divisor as the coordinates, so stroke
                     // thickness keeps its proportion to the geometry.
-                    line.Width = (float)(wi / a);
+                    line.Width = (float)(wi / scale);
                     line.Color = System.Drawing.Color.Black;
 
                     // A solid pen leaves Dash null, and Draw then skips SetLineDash and the canvas
@@ -137,7 +137,7 @@ namespace EBToPdf
 
                         for (int i = 0; i < count; i++)
                         {
-                            fs[i] = (float)(pentemp.DashPattern[i] / a);
+                            fs[i] = (float)(pentemp.DashPattern[i] / scale);
                         }
 
                         if (count == 3)
@@ -160,10 +160,10 @@ namespace EBToPdf
                     DbPt center = GuiMath.GMath.GetArcCenter(dl.ptSt, dl.ptEnd, dl.ptMid);
                     double radius = GuiMath.GMath.GetArcRadius(dl.ptSt, dl.ptEnd, dl.ptMid);
 
-                    arc.X1 = (float)((center.X - xmin - radius) / a);
-                    arc.Y1 = (float)((center.Y - ymin - radius) / a);
-                    arc.X2 = (float)((center.X - xmin + radius) / a);
-                    arc.Y2 = (float)((center.Y - ymin + radius) / a);
+                    arc.X1 = (float)((center.X - xmin - radius) / scale);
+                    arc.Y1 = (float)((center.Y - ymin - radius) / scale);
+                    arc.X2 = (float)((center.X - xmin + radius) / scale);
+                    arc.Y2 = (float)((center.Y - ymin + radius) / scale);
 
                     double jiaoST = GuiMath.GMath.LineAzimuth(center, dl.ptSt);
                     double jiaoMI = GuiMath.GMath.LineAzimuth(center, dl.ptMid);
@@ -211,7 +211,7 @@ namespace EBToPdf
 
                     arc.Extent = (float)(len / radius / Math.PI * 180);
 
-                    arc.Width = (float)(wi / a);
+                    arc.Width = (float)(wi / scale);
                     arc.Color = System.Drawing.Color.Black;
 
                     if (dstemp == System.Drawing.Drawing2D.DashStyle.Solid)
@@ -232,7 +232,7 @@ namespace EBToPdf
 
                         for (int i = 0; i < count; i++)
                         {
-                            fs[i] = (float)(pentemp.DashPattern[i] / a);
+                            fs[i] = (float)(pentemp.DashPattern[i] / scale);
                         }
 
                         if (count == 3)
@@ -251,9 +251,9 @@ namespace EBToPdf
             // scaled.
             foreach (DbCircle c in dbCircles)
             {
-                float r = (float)(c.Dia / 2.0 / a);
-                float x = (float)((c.CPt.X - xmin) / a);
-                float y = (float)((c.CPt.Y - ymin) / a);
+                float r = (float)(c.Dia / 2.0 / scale);
+                float x = (float)((c.CPt.X - xmin) / scale);
+                float y = (float)((c.CPt.Y - ymin) / scale);
                 PDFCircil pdfcir = new PDFCircil(x, y, r);
 
                 int penindex = c.penIndex;
@@ -261,7 +261,7 @@ namespace EBToPdf
                 int pitemp = c.pIndex;
                 Pen pentemp = style.pen[pitemp];
                 float wi = (float)style.LineWidth;
-                pdfcir.Width = (float)(wi / a);
+                pdfcir.Width = (float)(wi / scale);
 
                 System.Drawing.Drawing2D.DashStyle dstemp = pentemp.DashStyle;
 
@@ -283,7 +283,7 @@ namespace EBToPdf
 
                     for (int i = 0; i < count; i++)
                     {
-                        fs[i] = (float)(pentemp.DashPattern[i] /  a);
+                        fs[i] = (float)(pentemp.DashPattern[i] / scale);
                     }
 
                     if (count == 3)
@@ -294,7 +294,7 @@ namespace EBToPdf
                     pdfcir.Dash = fs;
                 }
 
-                pDFCircils.Add(pdfcir);
+                pdfCircils.Add(pdfcir);
             }
         }
 
@@ -318,15 +318,15 @@ namespace EBToPdf
                 GuiTextStyle style = textStyles[3][typeindex];
 
                 // Font size is FtSize times 120 and then divided by the common scale. For example,
-                // FtSize 3.5 gives 420 / a.
-                pdftext.Size = (float)(style.FtSize * 120 / a);
+                // FtSize 3.5 gives 420 / scale.
+                pdftext.Size = (float)(style.FtSize * 120 / scale);
                 pdftext.FontStyle = style.font.Style;
                 // Only the family name is passed on. PdfFontFactory must find a registered font
                 // under this exact name when the text is drawn.
                 pdftext.ZiTi = style.font.FontFamily.Name;
 
-                pdftext.X = (float)((t.Pt.X - xmin) / a);
-                pdftext.Y = (float)((t.Pt.Y - ymin) / a);
+                pdftext.X = (float)((t.Pt.X - xmin) / scale);
+                pdftext.Y = (float)((t.Pt.Y - ymin) / scale);
 
                 pdfTexts.Add(pdftext);
             }
@@ -1088,7 +1088,7 @@ namespace EBToPdf
         /// </summary>
         public Result Execute(EBDB EbDb)
         {
-            GuiData gu = new GuiData(EbDb, EbDb.ActivView2D.GView);
+            GuiData guiData = new GuiData(EbDb, EbDb.ActivView2D.GView);
 
             string url = @"E:\Test211111112.pdf";
 
@@ -1104,17 +1104,17 @@ namespace EBToPdf
                 var pdfCanvas = new PdfCanvas(page);
                 // Lines, arcs and circles are stroked first, and texts are laid out afterwards, so
                 // text is painted above the geometry.
-                foreach (var pdfLine in gu.pdfLines)
+                foreach (var pdfLine in guiData.pdfLines)
                 {
                     pdfLine.Draw(pdfCanvas);
                 }
 
-                foreach (var pdfLine in gu.pdfArcs)
+                foreach (var pdfArc in guiData.pdfArcs)
                 {
-                    pdfLine.Draw(pdfCanvas);
+                    pdfArc.Draw(pdfCanvas);
                 }
 
-                foreach (var pdfcir in gu.pDFCircils)
+                foreach (var pdfcir in guiData.pdfCircils)
                 {
                     pdfcir.Draw(pdfCanvas);
                 }
@@ -1123,7 +1123,7 @@ namespace EBToPdf
                 // one coordinate system.
                 Canvas canvas = new Canvas(pdfCanvas, page.GetPageSize());
                 PdfFontFactory.RegisterSystemDirectories();
-                foreach (var pdfText in gu.pdfTexts)
+                foreach (var pdfText in guiData.pdfTexts)
                 {
                     pdfText.Draw(canvas);
                 }

@@ -49,7 +49,7 @@ namespace EBToPdf.Tests
             GuiData data = Convert(db);
 
             Assert.Equal(4, data.pdfLines.Count);
-            Assert.Equal(3, data.pDFCircils.Count);
+            Assert.Equal(3, data.pdfCircils.Count);
             Assert.Equal(3, data.pdfTexts.Count);
         }
 
@@ -65,10 +65,10 @@ namespace EBToPdf.Tests
             PDFLine line = Convert(db).pdfLines[0];
 
             Assert.Equal(0, line.X1, 3);
-            Assert.Equal(1500 / Views.A, line.Y1, 3);
-            Assert.Equal(4000 / Views.A, line.X2, 3);
+            Assert.Equal(1500 / Views.Scale, line.Y1, 3);
+            Assert.Equal(4000 / Views.Scale, line.X2, 3);
             Assert.Equal(0, line.Y2, 3);
-            Assert.Equal(20 / Views.A, line.Width, 3);
+            Assert.Equal(20 / Views.Scale, line.Width, 3);
         }
 
         [Fact]
@@ -81,14 +81,14 @@ namespace EBToPdf.Tests
             element.Lines.Add(new DbLine { ifArc = true, ptSt = new DbPt(1000, 0), ptMid = new DbPt(0, 1000), ptEnd = new DbPt(-1000, 0), pIndex = 1 });
             element.Circles.Add(new DbCircle { CPt = new DbPt(0, 0), Dia = 100, pIndex = 1 });
             db.ActivView2D.GView.GElements.Add(element);
-            float[] dash = { (float)(300 / Views.A), (float)(150 / Views.A), (float)(50 / Views.A), 0 };
+            float[] dash = { (float)(300 / Views.Scale), (float)(150 / Views.Scale), (float)(50 / Views.Scale), 0 };
 
             GuiData data = Convert(db);
 
             Assert.Null(data.pdfLines[0].Dash);
             Assert.Equal(dash, data.pdfLines[1].Dash);
             Assert.Equal(dash, data.pdfArcs[0].Dash);
-            Assert.Equal(dash, data.pDFCircils[0].Dash);
+            Assert.Equal(dash, data.pdfCircils[0].Dash);
         }
 
         [Theory]
@@ -108,8 +108,8 @@ namespace EBToPdf.Tests
 
             Assert.Equal(stAng, arc.StAng, 2);
             Assert.Equal(extent, arc.Extent, 2);
-            Assert.Equal(4000 / Views.A, arc.X1, 2);
-            Assert.Equal(6000 / Views.A, arc.Y2, 2);
+            Assert.Equal(4000 / Views.Scale, arc.X1, 2);
+            Assert.Equal(6000 / Views.Scale, arc.Y2, 2);
         }
 
         [Fact]
@@ -123,21 +123,21 @@ namespace EBToPdf.Tests
             db.ActivView2D.GView.GFloor.GColumns.Add(column);
 
             GuiData data = Convert(db);
-            PDFCircil circle = data.pDFCircils[0];
+            PDFCircil circle = data.pdfCircils[0];
             PDFText text = data.pdfTexts[0];
 
-            Assert.Equal(300 / Views.A, circle.R, 3);
-            Assert.Equal(1000 / Views.A, circle.X, 3);
-            Assert.Equal(2000 / Views.A, circle.Y, 3);
+            Assert.Equal(300 / Views.Scale, circle.R, 3);
+            Assert.Equal(1000 / Views.Scale, circle.X, 3);
+            Assert.Equal(2000 / Views.Scale, circle.Y, 3);
             Assert.Equal("C1", text.Text);
-            Assert.Equal(3.5 * 120 / Views.A, text.Size, 3);
+            Assert.Equal(3.5 * 120 / Views.Scale, text.Size, 3);
             Assert.Equal("DejaVu Sans", text.ZiTi);
             Assert.Equal(FontStyle.Italic, text.FontStyle);
             Assert.Equal(2, text.HorAlignment);
             Assert.Equal(1, text.VerAlignment);
             Assert.Equal(-Math.PI / 6, text.Ang, 5);
-            Assert.Equal(300 / Views.A, text.X, 3);
-            Assert.Equal(400 / Views.A, text.Y, 3);
+            Assert.Equal(300 / Views.Scale, text.X, 3);
+            Assert.Equal(400 / Views.Scale, text.Y, 3);
         }
 
         [Fact]
@@ -156,10 +156,10 @@ namespace EBToPdf.Tests
 
             GuiData data = Convert(db);
 
-            Assert.Equal(600 / Views.A, data.pdfLines[0].X1, 3);
-            Assert.Equal(1000 / Views.A, data.pdfLines[0].Y1, 3);
-            Assert.Equal(100 / Views.A, data.pDFCircils[0].X, 3);
-            Assert.Equal(300 / Views.A, data.pdfTexts[0].Y, 3);
+            Assert.Equal(600 / Views.Scale, data.pdfLines[0].X1, 3);
+            Assert.Equal(1000 / Views.Scale, data.pdfLines[0].Y1, 3);
+            Assert.Equal(100 / Views.Scale, data.pdfCircils[0].X, 3);
+            Assert.Equal(300 / Views.Scale, data.pdfTexts[0].Y, 3);
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace EBToPdf.Tests
     /// </summary>
     internal static class Views
     {
-        public const double A = 35.306;
+        public const double Scale = 35.306;
 
         public static EBDB NewDb(FontStyle style = FontStyle.Regular)
         {
