@@ -87,27 +87,21 @@ namespace EBToPdf
                 PDFLine line = new PDFLine();
                 PDFArc arc = new PDFArc();
 
-                int penindex = dl.penIndex;
-                GuiLineStyle style = lineStyles[penindex];
+                GuiLineStyle style = lineStyles[dl.penIndex];
 
-                int ig = style.Index;
-                str = str + ig.ToString() + "\n";
+                str = str + style.Index.ToString() + "\n";
 
-                int pitemp = dl.pIndex;
-                Pen pentemp = style.pen[pitemp];
+                Pen pentemp = style.pen[dl.pIndex];
                 float wi = (float)style.LineWidth;
 
                 System.Drawing.Drawing2D.DashStyle dstemp = pentemp.DashStyle;
 
                 if (dl.ifArc == false)
                 {
-                    DbPt pttempst = new DbPt((dl.ptSt.X - xmin) / scale, (dl.ptSt.Y - ymin) / scale);
-                    DbPt pttempend = new DbPt((dl.ptEnd.X - xmin) / scale, (dl.ptEnd.Y - ymin) / scale);
-
-                    line.X1 = (float)pttempst.X;
-                    line.Y1 = (float)pttempst.Y;
-                    line.X2 = (float)pttempend.X;
-                    line.Y2 = (float)pttempend.Y;
+                    line.X1 = (float)((dl.ptSt.X - xmin) / scale);
+                    line.Y1 = (float)((dl.ptSt.Y - ymin) / scale);
+                    line.X2 = (float)((dl.ptEnd.X - xmin) / scale);
+                    line.Y2 = (float)((dl.ptEnd.Y - ymin) / scale);
 
                     // Line width is scaled with the same divisor as the coordinates, so stroke
                     // thickness keeps its proportion to the geometry.
@@ -184,7 +178,7 @@ namespace EBToPdf
                     // the smallest angle to the largest, with no wrap past 0.
                     if (la[1] == jiaoMI)
                     {
-                        arc.StAng = (float)(((double)(la[0]) / Math.PI * 180.0));
+                        arc.StAng = (float)(la[0] / Math.PI * 180.0);
 
                         // len is the arc length, radius times the swept angle in radians. Dividing
                         // by radius below recovers the sweep angle in degrees for Extent.
@@ -199,13 +193,13 @@ namespace EBToPdf
                         {
                             arc.StAng = (float)(((jiaoST - 2 * Math.PI) / Math.PI * 180.0));
 
-                            len = ((double)(2 * Math.PI) - jiaoST + jiaoEND) * radius;
+                            len = (2 * Math.PI - jiaoST + jiaoEND) * radius;
                         }
                         else
                         {
                             arc.StAng = (float)(((jiaoEND - 2 * Math.PI) / Math.PI * 180.0));
 
-                            len = ((double)(2 * Math.PI) - jiaoEND + jiaoST) * radius;
+                            len = (2 * Math.PI - jiaoEND + jiaoST) * radius;
                         }
                     }
 
@@ -256,10 +250,8 @@ namespace EBToPdf
                 float y = (float)((c.CPt.Y - ymin) / scale);
                 PDFCircil pdfcir = new PDFCircil(x, y, r);
 
-                int penindex = c.penIndex;
-                GuiLineStyle style = lineStyles[penindex];
-                int pitemp = c.pIndex;
-                Pen pentemp = style.pen[pitemp];
+                GuiLineStyle style = lineStyles[c.penIndex];
+                Pen pentemp = style.pen[c.pIndex];
                 float wi = (float)style.LineWidth;
                 pdfcir.Width = (float)(wi / scale);
 
@@ -314,8 +306,7 @@ namespace EBToPdf
                 // ShowTextAligned takes radians.
                 pdftext.Ang = (float)(-t.Ang / 180 * Math.PI);
 
-                int typeindex = t.TypeIndex;
-                GuiTextStyle style = textStyles[3][typeindex];
+                GuiTextStyle style = textStyles[3][t.TypeIndex];
 
                 // Font size is FtSize times 120 and then divided by the common scale. For example,
                 // FtSize 3.5 gives 420 / scale.
