@@ -1039,21 +1039,21 @@ namespace EBToPdf
         {
             if (veralignment == 1)
             {
-                float wie = size * 3 / 4;
+                float shift = size * 3 / 4;
 
                 float ang1 = (float)(this.ang + Math.PI / 2);
-                x = (float)(x - Math.Cos(ang1) * wie);
-                y = (float)(y - Math.Sin(ang1) * wie);
+                x = (float)(x - Math.Cos(ang1) * shift);
+                y = (float)(y - Math.Sin(ang1) * shift);
 
             }
 
             if (veralignment == 2)
             {
-                float wie = size / 3;
+                float shift = size / 3;
 
                 float ang1 = (float)(this.ang + Math.PI / 2);
-                x = (float)(x + Math.Cos(ang1) * wie);
-                y = (float)(y + Math.Sin(ang1) * wie);
+                x = (float)(x + Math.Cos(ang1) * shift);
+                y = (float)(y + Math.Sin(ang1) * shift);
 
             }
         }
